@@ -21,7 +21,7 @@ public static class Clicks
         ["winprize"] = (u => u.winPrizeButton, u => { u.UnlockPrizeScreen(); u.EnableBackButton(); }),
         ["double"] = (u => u.watchAdButton, u => u.PlayDoubleAd()),
         ["freecoins"] = (u => u.freeCoinsBar, u => u.PlayRewardAd()),
-        ["sound"] = (u => u.soundButton, u => { }),
+        ["sound"] = (u => u.soundButton, u => u.soundButton.GetComponent<SettingsItemButton>().ToggleSound()),
         ["facebook"] = (u => u.facebookButton.gameObject, u => u.facebookButton.OpenFacebookPage()),
         ["removeads"] = (u => u.removeAdsButton, u => u.PurchaseRemoveAds()),
         ["unlockall"] = (u => u.unlockAllSkinsButton, u => u.PurchaseUnlockAllSkins()),

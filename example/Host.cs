@@ -101,7 +101,8 @@ public static class Host
         Transform ball = Object.FindObjectOfType<Player>().transform;
         Car[] cars = Object.FindObjectsOfType<Car>().Where(c => c.transform.position.z > ball.position.z).OrderBy(c => c.transform.position.z).ToArray();
         lines.Add($"ball x {ball.position.x:0.00} | cars ahead (x@z): " + string.Join(" ", cars.Select(c => $"{c.transform.position.x:0.0}@{c.transform.position.z:0}"))
-            + (cars.Length > 0 ? $" | engine volume {cars[0].GetComponent<AudioSource>().volume:0.00}" : ""));
+            + (cars.Length > 0 ? $" | engine volume {cars[0].GetComponent<AudioSource>().volume:0.00}" : "")
+            + string.Concat(Object.FindObjectsOfType<Collectable>().Select(c => $" | road coin {c.transform.position.x:0.0}@{c.transform.position.z:0}")));
         var flags = new (string, bool)[]
         {
             ("title", GameController.onTitleScreen), ("started", GameController.isStarted), ("gameover", GameController.isGameover),

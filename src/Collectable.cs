@@ -41,7 +41,7 @@ public class Collectable : MonoBehaviour {
         {
             // 18 units per second matches Road's moveSpeed, so the coin appears fixed to the road
             // surface.
-            transform.Translate(0, 0, -18 * Time.deltaTime);
+            transform.Translate(0, 0, -18 * Time.deltaTime, Space.World);
         }
 
         transform.Rotate(Vector3.up);

@@ -187,9 +187,8 @@ public class TweenManager : MonoBehaviour
         // empty unlockables list throws here.
         int rand = Mathf.FloorToInt(Random.Range(0, unlockables.Count));
         pickedItem = unlockables[rand];
-        // Shop items are indexed by ID minus one, so IDs are expected to start at 1 and match
-        // their position in items.
-        shopController.items[pickedItem.ID - 1].IsLocked = false;
+        // A shop item's ID is its index in items.
+        shopController.items[pickedItem.ID].IsLocked = false;
         uiManager.ballSelectText.text = pickedItem.name;
         unlockedItem.GetComponent<MeshRenderer>().material = pickedItem.material;
         uiManager.MoveBars();

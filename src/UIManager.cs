@@ -761,7 +761,7 @@ public class UIManager : MonoBehaviour
         // a later tap after a successful sign-in.
         if (NPBinding.GameServices.LocalUser.IsAuthenticated)
         {
-            NPBinding.GameServices.ShowLeaderboardUIWithGlobalID("_leaderboard", eLeaderboardTimeScope.ALL_TIME, (string _error) =>
+            NPBinding.GameServices.ShowLeaderboardUIWithGlobalID("dodgyroad_leaderboard", eLeaderboardTimeScope.ALL_TIME, (string _error) =>
             {
                 Debug.Log("Leaderboard view dismissed.");
                 Debug.Log(string.Format("Error= {0}.", _error.GetPrintableString()));
