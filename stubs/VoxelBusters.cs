@@ -91,6 +91,7 @@ namespace VoxelBusters.NativePlugins
                 TransactionState = eBillingTransactionState.RESTORED,
                 VerificationState = eBillingTransactionVerificationState.SUCCESS,
             }).ToArray();
+            Console.WriteLine("[billing] restored: " + (restored.Length == 0 ? "nothing" : string.Join(" ", restored.Select(t => t.ProductIdentifier))));
             DidFinishRestoringPurchasesEvent?.Invoke(restored.Length == 0 ? null : restored, null);
         }
     }

@@ -176,7 +176,7 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get; internal set; }
     }
 
-    public enum KeyCode { A, D, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { A, D, LeftArrow, RightArrow, UpArrow }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

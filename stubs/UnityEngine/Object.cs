@@ -70,10 +70,7 @@ namespace UnityEngine
             EngineLoop.sceneObjects.Add(this);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
