@@ -43,8 +43,16 @@ public static class Clicks
         if (!Table.TryGetValue(name, out var entry)) return "no button " + name;
         UIManager ui = Object.FindObjectOfType<UIManager>();
         if (!CanClick(entry.button(ui))) return "refused: " + name + " can't be clicked now";
-        Object.FindObjectOfType<SoundManager>().ButtonClick();
-        entry.calls(ui);
+        try
+        {
+            Object.FindObjectOfType<SoundManager>().ButtonClick();
+            entry.calls(ui);
+        }
+        catch (Exception e)
+        {
+            // As in the engine, an exception in a click handler is logged and the frame goes on.
+            Debug.Log(e);
+        }
         return null;
     }
 }

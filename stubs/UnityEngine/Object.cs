@@ -230,8 +230,6 @@ namespace UnityEngine
         public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        internal override Component Clone() => throw new InvalidOperationException("a Transform is copied with its GameObject");
-
         public Transform parent
         {
             get => parentTransform;
