@@ -61,7 +61,7 @@ namespace UnityEngine
 
         static void CheckTriggers()
         {
-            List<Collider> colliders = LiveObjects().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            List<Collider> colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
