@@ -154,7 +154,7 @@ public class Car : MonoBehaviour {
             // of the one ahead.
             if (other.transform.position.z < transform.position.z)
             {
-                transform.DOMoveZ(transform.position.z - 1.5f, 0.1f);
+                transform.DOMoveZ(transform.position.z + 1.5f, 0.1f);
                 moveSpeed = other.GetComponent<Car>().moveSpeed;
             }
         }

@@ -109,7 +109,7 @@ public class Player : MonoBehaviour {
                 PlayerPrefs.SetInt("Highscore", gc.highscore);
                 PlayerPrefs.Save();
             }
-            transform.rotation = new Quaternion(0,0,0,0);
+            transform.rotation = Quaternion.identity;
             // Squashes the ball flat over 2 s: wide in x and z, 0.05 high in y.
             transform.DOScaleX(1.5f, 2);
             transform.DOScaleZ(1.5f, 2);

@@ -182,6 +182,11 @@ public class ShopController : MonoBehaviour {
             light.transform.Rotate(new Vector3(0, 90, 0));
         GameController.inShop = false;
        
+        // MakeShop builds the balls anew on each visit, so this visit's balls go.
+        foreach (ShopItemPrefab ball in ballContainer.GetComponentsInChildren<ShopItemPrefab>())
+        {
+            Destroy(ball.gameObject);
+        }
         uiManager.ballSelectTextContainer.SetActive(false);
         shopCam.SetActive(false);
         }

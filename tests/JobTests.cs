@@ -144,6 +144,7 @@ public class JobTests : GameTest
         Assert.Equal(2 * paid, GameController.money);
         Assert.Equal(2 * paid, PlayerPrefs.GetInt("Money"));
         Assert.Equal((2 * paid).ToString(), UI.prizeText.text);
+        Assert.True(UI.adManager.rewardBasedVideo.IsLoaded());
     }
 
     [Fact]
@@ -209,6 +210,8 @@ public class JobTests : GameTest
         Menu();
         Do("click skins", "click back");
         Assert.False(GameController.inShop || UI.shopController.shopCam.activeSelf);
+        Do("wait 1", "click skins");
+        Assert.Equal(UI.shopController.items.Count, Object.FindObjectsOfType<ShopItemPrefab>().Length);
     }
 
     [Fact]

@@ -95,6 +95,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() =>
             Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
 
+        public T[] GetComponentsInChildren<T>() =>
+            Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
         public void SetActive(bool value)
         {
             if (value == activeSelf) return;
