@@ -751,9 +751,9 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    static GameServiceViewClosed ga;
+    static GameServiceViewClosed leaderboardViewClosed;
 
-    static AuthenticationCompletion gb;
+    static AuthenticationCompletion authenticationCompletion;
 
     public void ShowLeaderBoard()
     {
