@@ -181,11 +181,11 @@ public class TweenManager : MonoBehaviour
 
     public void PickItemToUnlock()
     {
-        ShopItemPrefab unlockedItem = Instantiate(shopItemPrefab, new Vector3(2.6f, 16f, -5.6f), Quaternion.identity) as ShopItemPrefab;
+        ShopItemPrefab unlockedItem = Instantiate(shopItemPrefab, new Vector3(2.6f, 16f, -5.6f), Quaternion.identity);
         uiManager.ballSelectTextContainer.SetActive(true);
         // The int overload of Random.Range excludes the maximum, so rand is a valid index; an
         // empty unlockables list throws here.
-        int rand = Mathf.FloorToInt(Random.Range(0, unlockables.Count));
+        int rand = Random.Range(0, unlockables.Count);
         pickedItem = unlockables[rand];
         // A shop item's ID is its index in items.
         shopController.items[pickedItem.ID].IsLocked = false;

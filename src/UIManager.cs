@@ -688,7 +688,7 @@ public class UIManager : MonoBehaviour
         GameController.onPrizeScreen = true;
         // Random.Range with ints excludes the maximum, so the index runs from 0 to Length-1. An
         // empty freePrizes array makes the indexing throw.
-        GameObject prize = freePrizes[(int)Mathf.Floor(Random.Range(0, freePrizes.Length))];
+        GameObject prize = freePrizes[Random.Range(0, freePrizes.Length)];
         // The prize spawns high up in a fixed pose, drops to y 10 in 0.25 seconds, and only then
         // starts its jump animation.
         prize = Instantiate(prize, new Vector3(2.9f, 38.9f, -5.6f), Quaternion.Euler(10.7f, -58.4f, -11.2f));
@@ -717,7 +717,7 @@ public class UIManager : MonoBehaviour
         DisableButton(leaderboardButton);
         DisableButton(settingsButton);
         scoreContainer.SetActive(false);
-        GameObject prize = freePrizes[(int)Mathf.Floor(Random.Range(0, freePrizes.Length))];
+        GameObject prize = freePrizes[Random.Range(0, freePrizes.Length)];
         prize = Instantiate(prize, new Vector3(2.9f, 38.9f, -5.6f), Quaternion.Euler(10.7f, -58.4f, -11.2f));
         GameController.onUnlockPrizeScreen = true;
         GameController.onEndScreen = false;

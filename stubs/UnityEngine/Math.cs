@@ -92,7 +92,6 @@ namespace UnityEngine
         public static float Sin(float f) => MathF.Sin(f);
         public static float Round(float f) => MathF.Round(f, MidpointRounding.ToEven);
         public static float Floor(float f) => MathF.Floor(f);
-        public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
         public static float PingPong(float t, float length)
         {
