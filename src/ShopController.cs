@@ -128,8 +128,7 @@ public class ShopController : MonoBehaviour {
         light.transform.Rotate(new Vector3(0, -90, 0));
         focusedItem = PlayerPrefs.GetInt("FocusedItem", 0);
         // Positions the container so the saved item is centred.
-        Vector3 w = new Vector3(-focusedItem, 0, 0);
-        ballContainer.transform.position = transform.position + w;
+        ballContainer.transform.position = transform.position + new Vector3(-focusedItem, 0, 0);
         // Flags, items and balls are set up only when the shop is not already open.
         if (!GameController.inShop)
         {
@@ -155,7 +154,7 @@ public class ShopController : MonoBehaviour {
                 float shopXpos = ballContainer.transform.position.x;
                 // One ball per item, 1 unit apart, parented to the container so they all scroll
                 // together.
-                var item = Instantiate(shopItemPrefab, new Vector3(shopXpos + (i * 1), 600, 6), Quaternion.identity, ballContainer.transform);
+                var item = Instantiate(shopItemPrefab, new Vector3(shopXpos + i, 600, 6), Quaternion.identity, ballContainer.transform);
                 if (!items[i].IsLocked)
                 {
                     item.GetComponent<MeshRenderer>().material = items[i].material;

@@ -123,8 +123,7 @@ public class UIManager : MonoBehaviour
         gotDoubleCoins = false;
         // Destroying a Car component removes only that script, not its GameObject. The scene
         // reload removes the objects.
-        Car[] temp = FindObjectsOfType<Car>();
-        foreach (Car c in temp)
+        foreach (Car c in FindObjectsOfType<Car>())
         {
             Destroy(c);
         }
@@ -183,7 +182,6 @@ public class UIManager : MonoBehaviour
         
         else if (!GameController.inShop)
         {
-            Color color = overlayPanel.GetComponent<Image>().color;
           
             // Once isStarted is true, Update stops moving the tutorial swiper.
             GameController.isStarted = true;
@@ -354,7 +352,6 @@ public class UIManager : MonoBehaviour
     public void EnableOverlay()
     {
         overlayPanel.SetActive(true);
-        Color color = overlayPanel.GetComponent<Image>().color;
         // The overlay shows at 75% opacity. FadeOut later resets it to 0 and fades it to 1.
         overlayCanvas.GetComponent<CanvasGroup>().alpha = 0.75f;
     }
