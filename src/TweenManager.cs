@@ -128,13 +128,13 @@ public class TweenManager : MonoBehaviour
 
         else
         {
-            int a = AddCoins();
+            int payout = AddCoins();
 
             // One flying coin for every three paid out, rounded down, so a payout of 47 spawns 15
             // coin objects.
-            float loop = Mathf.Floor(a/3f);
+            float flyingCoins = Mathf.Floor(payout/3f);
 
-            for (int i = 0; i < loop; i++)
+            for (int i = 0; i < flyingCoins; i++)
             {
                 // The coin is placed at the camera's pixel centre and parented to the first Canvas
                 // under the UI manager.
@@ -143,7 +143,7 @@ public class TweenManager : MonoBehaviour
 
   
             uiManager.prizeTextContainer.SetActive(true);
-            uiManager.prizeText.text = a.ToString();
+            uiManager.prizeText.text = payout.ToString();
             uiManager.mMoney.transform.DOScale(new Vector3(2, 2, 2), 1);
             uiManager.prizeText.transform.DOScale(new Vector3(3.5f, 3.5f, 3.5f), 0.5f).OnComplete(delegate
                 {

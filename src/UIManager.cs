@@ -531,19 +531,19 @@ public class UIManager : MonoBehaviour
         yield return null;
     }
 
-    public IEnumerator ShowSettingsButton(SettingsItemButton button, FacebookButton button2, GameObject button3)
+    public IEnumerator ShowSettingsButton(SettingsItemButton button, FacebookButton facebookButton, GameObject removeAdsButton)
     {
         button.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.2f).OnComplete(() => {
             button.transform.DOScale(new Vector3(1, 1, 1), 0.2f);
         });
 
-        button2.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.2f).OnComplete(() =>
+        facebookButton.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.2f).OnComplete(() =>
         {
-            button2.transform.DOScale(new Vector3(1, 1, 1), 0.2f);
+            facebookButton.transform.DOScale(new Vector3(1, 1, 1), 0.2f);
         });
 
-        button3.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.2f).OnComplete(() => {
-           button3.transform.DOScale(new Vector3(1, 1, 1), 0.2f);
+        removeAdsButton.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.2f).OnComplete(() => {
+           removeAdsButton.transform.DOScale(new Vector3(1, 1, 1), 0.2f);
         });
         yield return null;
     }
